@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace caltevia.Common.WPF.MVVM.BusySpinner
+{
+    public partial class DefaultSpinnerWindow : SpinnerWindow
+    {
+    }
+}

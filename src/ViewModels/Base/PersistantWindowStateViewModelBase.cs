@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime;
+
+namespace caltevia.Common.WPF.MVVM.ViewModels.Base
+{
+   
+    public class PersistantWindowStateViewModelBase : ViewModelBase
+    {
+        /// <summary>
+        /// Keyed by the runtime type, so each derived class gets one settings object shared by all
+        /// of its instances.
+        /// </summary>
+        private static readonly Dictionary<Type, WindowSettings> _structure = new Dictionary<Type, WindowSettings>();
+
+        public PersistantWindowStateViewModelBase()
+        {
+            WindowSettings windowState;
+
+            // Uses GetType rather than this base type, so two different subclasses never share the
+            // same entry.
+            if (!_structure.TryGetValue(GetType(), out windowState))
+            {
+                windowState = new WindowSettings();
+                _structure.Add(GetType(), windowState);
+            }
+
+            WindowSettings = windowState;
+        }
+
+        public WindowSettings WindowSettings
+        {
+            get { return windowSettings; }
+            set { windowSettings = value; OnPropertyChanged("WindowSettings"); }
+        }
+        private WindowSettings windowSettings;
+
+    }
+}
