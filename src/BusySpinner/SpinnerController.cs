@@ -140,7 +140,7 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
 			_window.Loaded += _window_Loaded;
 			_window.Closed += _window_Closed;
 
-			_parentWindow.ApplyTo(_window);
+			_parentWindow.AttachTo(_window);
 
 			_window.Show();
 

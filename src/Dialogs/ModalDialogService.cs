@@ -79,7 +79,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                     {
                         // During CloseAllWindows the view model's CanClose veto is skipped, so a
                         // bulk close cannot be refused by a single dialog.
-                        if (!allWindowsClosing && !viewModel.CanClose())
+                        if (!allWindowsClosing && !viewModel.ShouldClose())
                         {
                             args.Cancel = true;
                         }

@@ -95,7 +95,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 return;
             }
 
-            if (this.viewModel != null && !this.viewModel.CanClose())
+            if (this.viewModel != null && !this.viewModel.ShouldClose())
             {
                 e.Cancel = true;
                 return;
@@ -117,7 +117,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         private void OnWindow_Loaded(object sender, RoutedEventArgs e)
         {
             if (this.viewModel != null)
-                this.viewModel.Loaded();
+                this.viewModel.RaiseShown();
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
 
                 if (this.viewModel != null)
                 {
-                    this.viewModel.ReleaseViewReferences();
+                    this.viewModel.RaiseClosed();
 
                     this.viewModel.Closed -= this.OnDataContext_Closed;
                     this.Window.Loaded -= this.OnWindow_Loaded;

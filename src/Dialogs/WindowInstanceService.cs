@@ -63,7 +63,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 else if (windowTypeDefinition.InstanceMode == WindowInstanceMode.SingleInstancePerId)
                 {
                     // A null result from the id check counts as no match.
-                    value = GetWindowInstances(windowTypeDefinition).FirstOrDefault(x => x.IsWindowFromInstanceId(singleInstanceId).GetValueOrDefault());
+                    value = GetWindowInstances(windowTypeDefinition).FirstOrDefault(x => x.WasFocusChanged(singleInstanceId).GetValueOrDefault());
                 }
 
                 if (value != null)
@@ -78,7 +78,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                     {
                         if (options.HasFlag(ShowWindowOptions.ReplaceViewModelOnReuse) && viewModelProvider != null)
                         {
-                            value.ReAssignViewModel(viewModelProvider());
+                            value.SetDataContext(viewModelProvider());
                         }
 
                         value.Activate();
@@ -103,7 +103,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 {
                     foreach (var instance in GetOpenWindowInstances())
                     {
-                        instance.WindowIsClosing(context);
+                        instance.RemoveAction(context);
                     }
                 }
             });
@@ -115,10 +115,10 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
 
             if (actualParentWindow != null)
             {
-                actualParentWindow.ApplyParentWindow(window);
+                actualParentWindow.AttachTo(window);
             }
 
-            windowInstance.OpenNonModal();
+            windowInstance.Show();
             return new ShowWindowResult(windowInstance, true);
         }
 
@@ -206,7 +206,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         /// </summary>
         public WindowInstance GetWindowInstanceById(WindowTypeDefinition typeDefinition, object id)
         {
-            return GetWindowInstances(typeDefinition).FirstOrDefault(x => x.IsWindowFromInstanceId(id).GetValueOrDefault());
+            return GetWindowInstances(typeDefinition).FirstOrDefault(x => x.WasFocusChanged(id).GetValueOrDefault());
         }
 
         #endregion

@@ -2,9 +2,9 @@ using caltevia.Common.WPF.MVVM.ViewModels.Base;
 using System;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using Controls = System.Windows.Controls;
 namespace caltevia.Common.WPF.MVVM.ViewModels.Specialized
 {
+    using Controls = System.Windows.Controls;
 
     /// <summary>
     /// This viewmodel implements a MenuItem used in the ApplicationMenu.
