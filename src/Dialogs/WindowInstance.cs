@@ -88,7 +88,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnWindow_Closing(object sender, CancelEventArgs e)
         {
-            // A Close() call from code skips both the CanClose veto and the Cancel result, so
+            // A Close() call from code skips both the CanClose veto and the CloseButton result, so
             // DialogResult stays unset.
             if (this.closedProgrammatically)
             {
@@ -101,11 +101,12 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 return;
             }
 
-            // Reached for a user-initiated close that was not vetoed. When the view model closed
-            // the window, Window.Close inside OnDataContext_Closed runs this first, so
-            // DialogResult is already Cancel by the time the view model's own result would be
-            // used.
-            this.DialogResult = WindowDialogResult.Cancel;
+            // Reached for a user-initiated close that was not vetoed, and for the view model's own
+            // close, whose result OnDataContext_Closed has already set.
+            if (!this.DialogResult.HasValue)
+            {
+                this.DialogResult = WindowDialogResult.CloseButton;
+            }
         }
 
         /// <summary>
@@ -128,11 +129,9 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDataContext_Closed(object sender, DialogResultEventArgs args)
         {
-            // Window.Close raises Closing and Closed synchronously, so OnWindow_Closed and
-            // CallActions may already have run before the result below is set.
-            this.Window.Close();
-
-            // Only the first result sticks; a result set by Closing is never overwritten.
+            // The result is set before Window.Close, which raises Closing and Closed
+            // synchronously, so Closed hands the view model's result to the actions. Only the
+            // first result sticks.
             if (!this.DialogResult.HasValue)
             {
                 if (!args.Result.HasValue)
@@ -147,11 +146,9 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 {
                     this.DialogResult = WindowDialogResult.Cancel;
                 }
-
-                // Actions registered after the first CallActions are run here; the list is cleared
-                // after each pass.
-                this.CallActions();
             }
+
+            this.Window.Close();
         }
 
         /// <summary>Called when window is closed.</summary>
