@@ -4,5 +4,9 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
 {
     public partial class DefaultSpinnerWindow : SpinnerWindow
     {
+        public DefaultSpinnerWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using System.Windows.Shapes;
 
 namespace caltevia.Common.WPF.MVVM.UserControls
 {
@@ -11,6 +12,7 @@ namespace caltevia.Common.WPF.MVVM.UserControls
         public BusyIndicatorAnimationControl()
         {
             InitializeComponent();
+            ApplyHighlightColor();
         }
 
         /// <summary>
@@ -35,6 +37,19 @@ namespace caltevia.Common.WPF.MVVM.UserControls
 
         private static void OnHighlightColorPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            ((BusyIndicatorAnimationControl)d).ApplyHighlightColor();
+        }
+
+        /// <summary>
+        /// Fills every spoke with the current HighlightColor.
+        /// </summary>
+        private void ApplyHighlightColor()
+        {
+            var brush = new SolidColorBrush(HighlightColor);
+            foreach (Rectangle rectangle in grid.Children)
+            {
+                rectangle.Fill = brush;
+            }
         }
 
     }
