@@ -135,9 +135,9 @@ namespace caltevia.Common.WPF.MVVM.Converters
             var exponent = System.Convert.ToInt32(Math.Floor(Math.Log(absBytes, 1024)));
             // Rounds to one decimal after scaling; 1,536 / 1024 gives 1.5.
             var adjustedSize = Math.Round(absBytes / Math.Pow(1024, exponent), 1);
-            // Sign is reapplied after working on the magnitude, so -1,536 gives -1.5 with the unit
-            // appended directly and no space between number and unit.
-            return (Math.Sign(byteCount) * adjustedSize) + sizes[exponent];
+            // Sign is reapplied after working on the magnitude, so -1,536 gives -1.5, followed by
+            // one space and the unit, as in the zero case.
+            return (Math.Sign(byteCount) * adjustedSize) + " " + sizes[exponent];
         }
 
         #region MarkupExtension overrides
