@@ -296,9 +296,8 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 throw new InvalidOperationException("Window view model not specified.");
             }
 
-            // Once a result exists, the window is treated as closed: nothing is stored, and only
-            // an action for that exact result runs immediately. OnClose, whose dialogResult is
-            // null, never runs at this point.
+            // Once a result exists, the window is treated as closed: nothing is stored, and an
+            // action for that exact result, or for every result (null), runs immediately.
             if (!this.DialogResult.HasValue)
             {
                 if (onCloseActionOptions.HasFlag(OnCloseActionOptions.UniquePerViewModel))
@@ -315,7 +314,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
             }
             else
             {
-                if (this.DialogResult == dialogResult)
+                if (dialogResult == null || this.DialogResult == dialogResult)
                 {
                     action(this.DialogResult.Value);
                 }
