@@ -165,9 +165,9 @@ namespace caltevia.Common.WPF.MVVM.Converters
         /// <returns>The file size as formatted by the Windows API.</returns>
         public static string StrFormatByteSize(long byteCount)
         {
-            // The buffer holds only 11 characters, and its capacity is passed as the size limit
-            // for the native call.
-            var buffer = new StringBuilder(11);
+            // The buffer holds 32 characters, room for the longest size text with sign, thousands
+            // separator and terminator; its capacity is passed as the size limit for the native call.
+            var buffer = new StringBuilder(32);
             // The native return value is not checked; the buffer content is returned as is.
             NativeStrFormatByteSize(byteCount, buffer, buffer.Capacity);
             return buffer.ToString();
