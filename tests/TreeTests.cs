@@ -1,3 +1,5 @@
+using System;
+using System.Windows.Threading;
 using caltevia.Common.WPF.MVVM.Tree;
 using Xunit;
 
@@ -65,6 +67,21 @@ namespace caltevia.Common.WPF.MVVM.Tests
 
             Assert.Same(first, tree.ChangedFrom);
             Assert.Same(second, tree.ChangedTo);
+        }
+
+        [Fact]
+        public void ClearingTheSelectionBeforeTheQueuedSelectRunsDoesNotThrow()
+        {
+            var tree = new TestTree();
+            var item = new TreeItemViewModel<string>("item");
+            tree.SelectedItem = item;
+            tree.SelectedItem = null;
+
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            Dispatcher.PushFrame(frame);
+
+            Assert.False(item.IsSelected);
         }
     }
 }

@@ -100,8 +100,10 @@ namespace caltevia.Common.WPF.MVVM.Tree
 					QueueExecute(() =>
 					{
 						// Reads the field when the queued action runs, so a later assignment
-						// before then selects that newer item instead.
-						_selectedItem.IsSelected = true;
+						// before then selects that newer item instead, and a later null selects
+						// nothing.
+						if(_selectedItem != null)
+							_selectedItem.IsSelected = true;
 					}, DispatcherPriority.Input);
 				}
 				else
