@@ -73,6 +73,28 @@ namespace caltevia.Common.WPF.MVVM.Tests
         }
 
         [Fact]
+        public void SwitchingBackAndForthKeepsOtherChildrenInTheHistory()
+        {
+            var shell = new TestShell();
+            var other = new Child();
+            var first = new Child();
+            var second = new Child();
+            shell.Open(other);
+            shell.Open(first);
+            shell.Open(second);
+            for (int i = 0; i < 10; i++)
+            {
+                shell.Open(first);
+                shell.Open(second);
+            }
+
+            shell.Send(MessageToken.ShellWindow.RequestCloseChildWindow, second);
+            shell.Send(MessageToken.ShellWindow.RequestCloseChildWindow, first);
+
+            Assert.Same(other, shell.SelectedChildWindowViewModel);
+        }
+
+        [Fact]
         public void ChildClosedThroughMessengerIsRemoved()
         {
             var shell = new TestShell();

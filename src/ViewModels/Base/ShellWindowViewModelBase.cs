@@ -168,8 +168,9 @@ namespace caltevia.Common.WPF.MVVM.ViewModels.Base
                 if (value == null || value == this._recentlyFocusedChildWindows.FirstOrDefault())
                     return;
 
-                // A child focused earlier is inserted again without removing its older entry, so
-                // the list can hold duplicates that count toward the limit of ten.
+                // A child focused earlier loses its older entry before it is inserted at the front,
+                // so the list holds each child once.
+                this._recentlyFocusedChildWindows.Remove(value);
                 this._recentlyFocusedChildWindows.Insert(0, value);
 
                 // Only keep track of the 10 last recently focused Child Windows.
