@@ -92,16 +92,22 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 viewModel.Closed += dialogResultHandler;
                 // Blocks until the window closes; the view model's Result, not the return value of
                 // Window.ShowDialog, is what gets returned.
-                view.ShowDialog();
-                viewModel.Closed -= dialogResultHandler;
-                view.Closing -= cancelEventHandler;
+                try
+                {
+                    view.ShowDialog();
+                }
+                finally
+                {
+                    viewModel.Closed -= dialogResultHandler;
+                    view.Closing -= cancelEventHandler;
+                }
                 openedWindows.Remove(view);
                 return viewModel.Result;
             }
             catch (Exception ex)
             {
-                // Handlers stay attached if the failure happened after they were added; only the
-                // list entry is undone here.
+                // A failing ShowDialog has already detached both handlers; the list entry is undone
+                // here.
                 openedWindows.Remove(view);
                 // With no subscriber the exception is rethrown unchanged; with one, the caller
                 // receives null as the result.

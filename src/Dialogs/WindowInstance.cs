@@ -346,11 +346,13 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
 
             this.Window.DataContext = dataContext;
 
-            // The Loaded handler set up in the constructor is not added here, so a view model
-            // assigned later does not receive Loaded.
+            // The Loaded handler is added here too, removed first so that one added in the
+            // constructor is not added twice; a view model assigned before Loaded receives it.
             this.viewModel = dataContext as DialogViewModelBase;
             if (this.viewModel != null)
             {
+                this.Window.Loaded -= this.OnWindow_Loaded;
+                this.Window.Loaded += this.OnWindow_Loaded;
                 this.viewModel.Closed += this.OnDataContext_Closed;
             }
         }

@@ -131,7 +131,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
             bool result = true;
             // Closing works on a separate list because each close removes its instance from the
             // tracked lists.
-            List<WindowInstance> windows = GetOpenWindowInstances();
+            List<WindowInstance> windows = new List<WindowInstance>();
             
             foreach (var windowTypeInstances in windowInstances)
             {
