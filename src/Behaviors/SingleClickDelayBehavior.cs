@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using caltevia.Common.Core.Logging;
 
 namespace caltevia.Common.WPF.MVVM.Behaviors
 {
@@ -11,6 +12,7 @@ namespace caltevia.Common.WPF.MVVM.Behaviors
     /// </summary>
     public class SingleClickDelayBehavior : Behavior<DependencyObject>
     {
+        private static readonly LogProviderLogger logger = new LogProviderLogger(typeof(SingleClickDelayBehavior));
         private DispatcherTimer _clickTimer;
         public Action Action
         {
@@ -77,8 +79,11 @@ namespace caltevia.Common.WPF.MVVM.Behaviors
                     Action();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // Logged, not rethrown, so a failing action is not hidden and later clicks still
+                // run.
+                logger.WarnException("Exception in the delayed click action.", ex);
             }
         }
 
