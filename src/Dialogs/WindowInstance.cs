@@ -364,22 +364,22 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void RemoveAction(object associatedWindowViewModel)
         {
-            // Calls the item's own Equals, which matches only items added with LinkToViewModel.
-            this.windowActionList.RemoveAll(x => x.Equals(associatedWindowViewModel));
+            // Matches only items added with LinkToViewModel.
+            this.windowActionList.RemoveAll(x => x.IsLinkedTo(associatedWindowViewModel));
         }
 
         /// <summary>
-        /// Called by parent view model if the view model causing a focus change.
+        /// Asks the window's view model whether it has the given id.
         /// </summary>
-        /// <param name="windowViewModel">The window view model.</param>
-        /// <returns>Returns true if the window is the top most window, otherwise false. Returns null if the current window is not a dialog view model.</returns>
+        /// <param name="id">The identifier.</param>
+        /// <returns>Returns true if the view model has the id, otherwise false. Returns null if the view model provides no ids.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal bool? WasFocusChanged(object windowViewModel)
+        internal bool? MatchesId(object id)
         {
             var idProvider = this.viewModel as IIdProvider;
             if (idProvider != null)
             {
-                return idProvider.HasId(windowViewModel);
+                return idProvider.HasId(id);
             }
 
             return null;
@@ -541,15 +541,14 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
             }
 
             /// <summary>
-            /// Determines whether windowViewModel has been set to a value or not
-            /// if it has, but to a different value than the one passed in
-            /// we want to remove this WindowActionItem from the list  
+            /// Determines whether this item is linked to the given window view model;
+            /// if it is, RemoveAction removes this WindowActionItem from the list.
             /// </summary>
             /// <param name="windowViewModel">Window ViewModel to check</param>
             /// <returns>Returns false if either windowViewModel is null or
             /// if this.windowViewModel is null.  Else returns window view models equality</returns>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal bool Equals(object windowViewModel)
+            internal bool IsLinkedTo(object windowViewModel)
             {
                 // Only linked items can match, so unlinked actions survive RemoveAction.
                 if (this.windowViewModel == null || !this.linkToViewModel)

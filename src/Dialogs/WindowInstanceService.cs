@@ -63,7 +63,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
                 else if (windowTypeDefinition.InstanceMode == WindowInstanceMode.SingleInstancePerId)
                 {
                     // A null result from the id check counts as no match.
-                    value = GetWindowInstances(windowTypeDefinition).FirstOrDefault(x => x.WasFocusChanged(singleInstanceId).GetValueOrDefault());
+                    value = GetWindowInstances(windowTypeDefinition).FirstOrDefault(x => x.MatchesId(singleInstanceId).GetValueOrDefault());
                 }
 
                 if (value != null)
@@ -206,7 +206,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         /// </summary>
         public WindowInstance GetWindowInstanceById(WindowTypeDefinition typeDefinition, object id)
         {
-            return GetWindowInstances(typeDefinition).FirstOrDefault(x => x.WasFocusChanged(id).GetValueOrDefault());
+            return GetWindowInstances(typeDefinition).FirstOrDefault(x => x.MatchesId(id).GetValueOrDefault());
         }
 
         #endregion
