@@ -24,7 +24,7 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
         private DispatcherTimer lingerTimer;
         private bool isLingering;
         private readonly TimeSpan showDelay;
-        private DispatcherTimer spinDelayElapsed;
+        private DispatcherTimer showDelayTimer;
         private Dispatcher spinnerDispatcher = null;
 
         /// <summary>
@@ -42,18 +42,7 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
         {
             this.showDelay = showDelay;
             
-            TViewModel localViewModel;
-            // A non-null default means a value type; reference types are created through
-            // Activator.
-            if (default (TViewModel) != null)
-            {
-                localViewModel = new TViewModel();
-            }
-            else
-            {
-                localViewModel = Activator.CreateInstance<TViewModel>();
-            }
-            this.viewModel = localViewModel; // this view's DataContext
+            this.viewModel = new TViewModel(); // this view's DataContext
 
             this.spinnerThread = new Thread(this.ThreadProc);
             // WPF windows require a single-threaded apartment, which must be set before Start.
@@ -110,17 +99,17 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
             // operation never makes the spinner visible.
             this.spinnerWindow.Opacity = 0;
 
-            this.spinDelayElapsed = new DispatcherTimer();
-            this.spinDelayElapsed.Interval = this.showDelay;
-            this.spinDelayElapsed.Tick += (s, e) => 
+            this.showDelayTimer = new DispatcherTimer();
+            this.showDelayTimer.Interval = this.showDelay;
+            this.showDelayTimer.Tick += (s, e) => 
                 {
                     // stop this magic timer immediately
-                    this.spinDelayElapsed.Stop();
+                    this.showDelayTimer.Stop();
 
                     // fade in is wished
                     this.spinnerWindow.BeginAnimation(Window.OpacityProperty, new DoubleAnimation(0, 1, TimeSpan.FromMilliseconds(500)));
                 };
-            this.spinDelayElapsed.Start();
+            this.showDelayTimer.Start();
 
             // Released only after the window and delay timer exist, so Hide and Invoke calls find
             // a window.

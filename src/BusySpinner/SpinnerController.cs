@@ -36,7 +36,7 @@ namespace caltevia.Common.WPF.MVVM.BusySpinner
 			// The lock guards _dispatcher and _window, which are written on the spinner thread and
 			// read by callers on other threads.
 			_syncLock = new object();
-			_viewModel = default(TViewModel) != null ? default(TViewModel) : Activator.CreateInstance<TViewModel>();
+			_viewModel = new TViewModel();
 			_thread = new Thread(ShowSpinner);
 			// WPF windows must be created on an STA thread; without this the window constructor
 			// throws.
