@@ -55,7 +55,7 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         public static bool? ShowDialog<TView>(DialogViewModelBase viewModel)
             where TView : Window, new()
         {
-            var window = (Window)new TView();
+            var window = new TView();
             return ShowDialog(window, viewModel);
         }
 

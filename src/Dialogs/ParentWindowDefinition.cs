@@ -25,8 +25,6 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         /// <param name="hWnd">The handle of the window to declare the owner/parent for a child window.</param>
         public ParentWindowDefinition(IntPtr hWnd)
         {
-            _parentHandle = IntPtr.Zero;
-
             this._parentHandle = hWnd;
         }
 
@@ -36,7 +34,6 @@ namespace caltevia.Common.WPF.MVVM.Dialogs
         /// <param name="window">Specifies the window that will be made the owner/parent for a child window.</param>
         public ParentWindowDefinition(Window window)
         {
-            _parentHandle = IntPtr.Zero;
             // The handle is read at construction; if the window has no handle yet this is zero.
             this._parentHandle = new WindowInteropHelper(window).Handle;
         }

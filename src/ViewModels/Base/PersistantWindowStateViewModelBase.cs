@@ -11,7 +11,7 @@ namespace caltevia.Common.WPF.MVVM.ViewModels.Base
         /// Keyed by the runtime type, so each derived class gets one settings object shared by all
         /// of its instances.
         /// </summary>
-        private static readonly Dictionary<Type, WindowSettings> _structure = new Dictionary<Type, WindowSettings>();
+        private static readonly Dictionary<Type, WindowSettings> _windowSettingsByType = new Dictionary<Type, WindowSettings>();
 
         public PersistantWindowStateViewModelBase()
         {
@@ -19,10 +19,10 @@ namespace caltevia.Common.WPF.MVVM.ViewModels.Base
 
             // Uses GetType rather than this base type, so two different subclasses never share the
             // same entry.
-            if (!_structure.TryGetValue(GetType(), out windowState))
+            if (!_windowSettingsByType.TryGetValue(GetType(), out windowState))
             {
                 windowState = new WindowSettings();
-                _structure.Add(GetType(), windowState);
+                _windowSettingsByType.Add(GetType(), windowState);
             }
 
             WindowSettings = windowState;
