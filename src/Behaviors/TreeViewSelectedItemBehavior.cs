@@ -27,7 +27,7 @@ namespace caltevia.Common.WPF.MVVM.Behaviors
 
         private void AttachHandlers()
         {
-            Parent.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(TreeView_SelectedItemChanged);
+            Parent.SelectedItemChanged += TreeView_SelectedItemChanged;
         }
 
         protected override void OnAttached(TreeView parent)
